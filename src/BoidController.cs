@@ -140,6 +140,7 @@ public class BoidController : MonoBehaviour
             return Within;
 		}
 
+        RelativeFishPos.x = DefaultFishPos.x;
         RelativeFishPos.z = DefaultFishPos.z + 2 * ResetButton.tankSize;
         if (Vector3.Distance(rect.position, RelativeFishPos) <= ResetButton.Radius)
 		{

@@ -123,6 +123,7 @@ public class BoidController_Coroutine : MonoBehaviour
         }
 
         //Z方向
+        RelativeFishPos.x = DefaultFishPos.x;
         RelativeFishPos.z = DefaultFishPos.z + (2 * ResetButton.tankSize);
         if (Vector3.Distance(rect.position, RelativeFishPos) <= dis)
         {

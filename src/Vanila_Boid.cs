@@ -217,6 +217,7 @@ public class Vanila_Boid : MonoBehaviour
             return Within;
         }
 
+        RelativeFishPos.x = DefaultFishPos.x;
         RelativeFishPos.z = DefaultFishPos.z + 2 * tankSize;
         if (Vector3.Distance(PrePos[k], RelativeFishPos) <= Radius)
         {
