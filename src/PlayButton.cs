@@ -242,6 +242,8 @@ public class PlayButton : MonoBehaviour
         startCount = true;
         time = 0;
         Calc = true;
+        SumOP = 0;
+        FlameOP = 0;
     }
 
     private void CreateObject()
@@ -258,6 +260,7 @@ public class PlayButton : MonoBehaviour
     }
     private void DeleteObject()
     {
+        Destroy(GameObject.Find("Boids"));
         for (int i = 0; i < allFish.Length; i++)
         {
             if (allFish[i] != null)

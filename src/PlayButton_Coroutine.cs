@@ -436,8 +436,9 @@ public class PlayButton_Coroutine : MonoBehaviour
     }
 
     /// <summary>
-    /// Called once per step while running. Sums the order from step minOP up to MaxOP-1, then
-    /// averages once after time passes MaxOP. Calc stops it repeating until the next run.
+    /// Called once per step while running. Sums the order from step minOP up to MaxOP-1, then, if a
+    /// step was summed, averages once after time passes MaxOP. Calc stops it repeating until the
+    /// next run.
     /// </summary>
     public void Timer(bool state)
     {
@@ -455,7 +456,7 @@ public class PlayButton_Coroutine : MonoBehaviour
             CalcSumOrder();
         }
 
-        if (time > MaxOP && Calc == true)
+        if (time > MaxOP && Calc == true && FlameOP > 0)
         {
             CalcAveOrder();
         }
@@ -536,7 +537,7 @@ public class PlayButton_Coroutine : MonoBehaviour
     public void Method()
     {
         //魚の数[-]
-        ActuallyNumFish = int.Parse(NumSlider.text);
+        ActuallyNumFish = Mathf.Min(int.Parse(NumSlider.text), NmaxValue);
         Debug.Log(ActuallyNumFish);
         //水槽のスケール[-] 小数第1位表示
         tankSize = Mathf.Round(float.Parse(SizeSlider.text) * 10) / 10 / 2;
@@ -622,6 +623,7 @@ public class PlayButton_Coroutine : MonoBehaviour
         {
             Destroy(allFish[i]);
         }
+        Destroy(GameObject.Find("Boids"));
     }
 
     /// <summary>
@@ -733,10 +735,10 @@ public class PlayButton_Coroutine : MonoBehaviour
         FileInfo fi;
 
         fi = new FileInfo(inputPath.text + "/" + inputName.text + ".csv");
-        // AppendText creates the file if it is missing and otherwise adds to its end.
-        sw = fi.AppendText();
+        // CreateText writes the file anew, so each save holds the header and the kept rows once.
+        sw = fi.CreateText();
 
-        list.Insert(0, "\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\",");
+        sw.WriteLine("\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\",");
         for (int i = 0; i < list.Count; i++)
         {
             sw.WriteLine(list[i]);

@@ -120,6 +120,7 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Round(float f) => (float)Math.Round(f);
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 
     public struct Rect

@@ -165,7 +165,7 @@ public class CoroutineTests
     }
 
     [Fact]
-    public void SaveButtonAppendsTheHeaderAndRowsToTheCsv()
+    public void SaveButtonWritesTheHeaderAndRowsToTheCsvOnce()
     {
         Measured();
         Play.Click("FilePath");
@@ -173,6 +173,7 @@ public class CoroutineTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         Play.Set("inputPath", folder);
         Play.Set("inputName", "run");
+        Play.Click("SaveButton");
         Play.Click("SaveButton");
         var lines = File.ReadAllLines(Path.Combine(folder, "run.csv"));
         Directory.Delete(folder, true);
@@ -198,14 +199,17 @@ public class CoroutineTests
         Assert.InRange(float.Parse(Play.Text("FlameRatetext")), 1f, 25f);
     }
 
-    [Fact]
-    public void ACoroutineFishTakesTheHeadingOfTheControllersFishNearIt()
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(2.4f)]
+    public void ACoroutineFishTakesTheHeadingOfTheControllersFishNearIt(float z)
     {
-        Method("1", noise: "0");
+        var play = Method("1", noise: "0");
+        Play.Field<Vector3[]>(play, "PrePos")[0] = new Vector3(0, 0, z);
         Play.Frames(1);
         var leader = Play.Fish()[0].transform;
         var follower = new GameObject("Follower", typeof(BoidController_Coroutine)).transform;
-        follower.position = leader.position;
+        follower.position = new Vector3(0, 0, -z);
         Play.Frames(1);
         Assert.Equal(1, Mathf.Cos((leader.localEulerAngles.y - follower.localEulerAngles.y) * Mathf.Deg2Rad), 4);
     }

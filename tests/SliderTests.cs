@@ -48,6 +48,19 @@ public class SliderTests
         Assert.Contains(Play.Field<float>(play, "AverageOP").ToString() + "\n", log);
     }
 
+    [Fact]
+    public void ARestartInsideTheWindowAveragesTheNewRunAlone()
+    {
+        var play = Method("10", noise: "5");
+        Play.Set("ScaleSlider", "100");
+        Play.Frames(1200);
+        Play.Set("NumSlider", "1");
+        Play.Set("NoiseSlider", "0");
+        Play.Click("Method");
+        Play.Frames(1330);
+        Assert.Equal(1f, Play.Field<float>(play, "AverageOP"), 4);
+    }
+
     [Theory]
     [InlineData(2.4f, 0f)]
     [InlineData(0f, 2.4f)]
@@ -61,6 +74,19 @@ public class SliderTests
         fish[1].localEulerAngles = new Vector3(0, 90, 0);
         Play.Frames(1);
         Assert.All(fish, f => Assert.InRange(f.localEulerAngles.y, 1f, 89f));
+    }
+
+    [Fact]
+    public void VanilaFishAcrossTheZEdgeTurnTowardEachOther()
+    {
+        var boid = (Vanila_Boid)Play.Load("vanila");
+        (boid.ActuallyNumFish, boid.Speed, boid.Noise, boid.ScaleDefalutValue) = (2, 0f, 0f, 1);
+        Play.Frames(1);
+        var pos = Play.Field<Vector3[]>(boid, "PrePos");
+        var dir = Play.Field<Vector3[]>(boid, "PreDir");
+        (pos[0], pos[1], dir[0], dir[1]) = (new Vector3(0, 0, 2.4f), new Vector3(0, 0, -2.4f), Vector3.zero, new Vector3(0, 90, 0));
+        Play.Frames(1);
+        Assert.All(dir.Take(2), d => Assert.InRange(d.y, 1f, 89f));
     }
 
     [Fact]
