@@ -44,7 +44,7 @@ public class BoidController : MonoBehaviour
 		ResetButton = Target1.GetComponent<PlayButton>();
         StoreRotation = rect.localEulerAngles;
         // The starting heading gets the same ±Noise/2 radian jitter used each frame.
-        rect.localEulerAngles = StoreRotation + new Vector3(0, 57.29578f * Random.Range((-ResetButton.Noise / 2f), ResetButton.Noise / 2f), 0);
+        rect.localEulerAngles = StoreRotation + new Vector3(0, Mathf.Rad2Deg * Random.Range((-ResetButton.Noise / 2f), ResetButton.Noise / 2f), 0);
         
     }
 
@@ -53,7 +53,7 @@ public class BoidController : MonoBehaviour
         // Moves along the heading set last frame, noise included, before turning to the new
         // average.
         rect.position += transform.forward * ResetButton.Speed;
-        rect.localEulerAngles = AverageRotation + new Vector3(0, 57.29578f * Random.Range((-ResetButton.Noise / 2f), ResetButton.Noise / 2f), 0);
+        rect.localEulerAngles = AverageRotation + new Vector3(0, Mathf.Rad2Deg * Random.Range((-ResetButton.Noise / 2f), ResetButton.Noise / 2f), 0);
     }
 
     private void CheckDistance()
@@ -106,7 +106,7 @@ public class BoidController : MonoBehaviour
         Sumx = tmpx / numNeighbours;
         Sumz = tmpz / numNeighbours;
 
-        float rotY =  Mathf.Atan2(Sumz, Sumx) * 57.29578f;
+        float rotY =  Mathf.Atan2(Sumz, Sumx) * Mathf.Rad2Deg;
         AverageRotation = new Vector3(0,rotY,0);
     }
 

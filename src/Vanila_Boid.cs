@@ -140,8 +140,8 @@ public class Vanila_Boid : MonoBehaviour
         // Moves along the neighbourhood average heading. Noise only affects the heading stored for
         // the next step.
         NextPos[j] = PrePos[j] + Speed * velocity;
-        // Noise is uniform over ±Noise/2 radians, converted to degrees by 57.29578.
-        NextDir[j] = AverageRotation + new Vector3(0, 57.29578f * Random.Range((-Noise / 2f), Noise / 2f), 0);
+        // Noise is uniform over ±Noise/2 radians, converted to degrees by Mathf.Rad2Deg.
+        NextDir[j] = AverageRotation + new Vector3(0, Mathf.Rad2Deg * Random.Range((-Noise / 2f), Noise / 2f), 0);
     }
 
 
@@ -183,7 +183,7 @@ public class Vanila_Boid : MonoBehaviour
             AveZ = PosZ / numNeighbours;
   
 
-        float rotY =  Mathf.Atan2(AveZ, AveX) * 57.29578f;
+        float rotY =  Mathf.Atan2(AveZ, AveX) * Mathf.Rad2Deg;
         AverageRotation = new Vector3(0,rotY,0);
     }
 
