@@ -87,26 +87,26 @@ public class BoidController : MonoBehaviour
     private void AverageM2()
     {
         AverageRotation = Vector3.zero;
-        float tmpx = 0, tmpz = 0;
-        float Sumx = 0, Sumz = 0;
+        float sumCos = 0, sumSin = 0;
+        float averageCos = 0, averageSin = 0;
         int numNeighbours = 0;
        
         for (int i = 0; i < ResetButton.ActuallyNumFish; i++)
         {
             if (WideDistance(ResetButton.Radius,i))
             {
-                Vector3 Number = ResetButton.allFish[i].transform.localEulerAngles;
-                tmpx += Mathf.Cos(Mathf.Deg2Rad * Number.y);
-                tmpz += Mathf.Sin(Mathf.Deg2Rad * Number.y);
+                Vector3 rot = ResetButton.allFish[i].transform.localEulerAngles;
+                sumCos += Mathf.Cos(Mathf.Deg2Rad * rot.y);
+                sumSin += Mathf.Sin(Mathf.Deg2Rad * rot.y);
                 ++numNeighbours;
 
             }
         }
 
-        Sumx = tmpx / numNeighbours;
-        Sumz = tmpz / numNeighbours;
+        averageCos = sumCos / numNeighbours;
+        averageSin = sumSin / numNeighbours;
 
-        float rotY =  Mathf.Atan2(Sumz, Sumx) * Mathf.Rad2Deg;
+        float rotY =  Mathf.Atan2(averageSin, averageCos) * Mathf.Rad2Deg;
         AverageRotation = new Vector3(0,rotY,0);
     }
 

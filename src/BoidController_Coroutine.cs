@@ -84,14 +84,14 @@ public class BoidController_Coroutine : MonoBehaviour
             if (WideDistance(ResetButton.Radius, i))
             {
                 Vector3 rot = ResetButton.allFish[i].transform.localEulerAngles;
-                sumSin += Mathf.Cos(Mathf.Deg2Rad * rot.y);
-                sumCos += Mathf.Sin(Mathf.Deg2Rad * rot.y);
+                sumCos += Mathf.Cos(Mathf.Deg2Rad * rot.y);
+                sumSin += Mathf.Sin(Mathf.Deg2Rad * rot.y);
                 k++;
             }
         }
         Avgsin = sumSin / k;
         Avgcos = sumCos / k;
-        float angle = Mathf.Atan2(Avgcos, Avgsin)*Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(Avgsin, Avgcos)*Mathf.Rad2Deg;
 
         AverageRotation = new Vector3(0, angle, 0);
     }

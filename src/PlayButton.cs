@@ -278,12 +278,12 @@ public class PlayButton : MonoBehaviour
             for (int i = 0; i < ActuallyNumFish; i++)
             {
                 var rot = allFish[i].transform.localEulerAngles;
-                pSin += Mathf.Cos(Mathf.Deg2Rad * rot.y);
+                pCos += Mathf.Cos(Mathf.Deg2Rad * rot.y);
             }
             for (int i = 0; i < ActuallyNumFish; i++)
             {
                 var rot = allFish[i].transform.localEulerAngles;
-                pCos += Mathf.Sin(Mathf.Deg2Rad * rot.y);
+                pSin += Mathf.Sin(Mathf.Deg2Rad * rot.y);
             }
 
             OP = 1.0f / ActuallyNumFish * Mathf.Sqrt(pSin * pSin + pCos * pCos);

@@ -273,26 +273,25 @@ public class PlayButton_Coroutine : MonoBehaviour
 
         float sumSinTheta = 0f;
         float sumCosTheta = 0f;
-        float Tetax = 0f;
-        float Tetaz = 0f;
+        float averageCosTheta = 0f;
+        float averageTheta = 0f;
         int SumWithin = 0;
 
         for (int k = 0; k < ActuallyNumFish; k++)
         {
             if (WideDistance(sqrMagnitude, j, k))
             {
-                Vector3 PreThetas = PreDir[k];
-                sumCosTheta += Mathf.Cos(Mathf.Deg2Rad * PreThetas.y);
-                sumSinTheta += Mathf.Sin(Mathf.Deg2Rad * PreThetas.y);
+                sumCosTheta += Mathf.Cos(Mathf.Deg2Rad * PreDir[k].y);
+                sumSinTheta += Mathf.Sin(Mathf.Deg2Rad * PreDir[k].y);
                 SumWithin += 1;
             }
         }
 
         // SumWithin is at least 1 because fish j is at distance 0 from itself. Dividing both sums
         // by it leaves the angle unchanged. Atan2 makes 10° and 350° average to 0°, not 180°.
-        Tetax = sumCosTheta / SumWithin;
-        Tetaz = Mathf.Atan2(sumSinTheta / SumWithin, Tetax) * Mathf.Rad2Deg;
-        AverageRotation[j] = new Vector3(0f, Tetaz, 0f);
+        averageCosTheta = sumCosTheta / SumWithin;
+        averageTheta = Mathf.Atan2(sumSinTheta / SumWithin, averageCosTheta) * Mathf.Rad2Deg;
+        AverageRotation[j] = new Vector3(0f, averageTheta, 0f);
     }
 
     private void NextFlame(int j)
@@ -639,19 +638,15 @@ public class PlayButton_Coroutine : MonoBehaviour
 
             for (int i = 0; i < ActuallyNumFish; i++)
             {
-                Vector3 Thetas = PreDir[i];
-
-                sumCosTheta += Mathf.Cos(Mathf.Deg2Rad * Thetas.y);
+                sumCosTheta += Mathf.Cos(Mathf.Deg2Rad * PreDir[i].y);
             }
 
             for (int i = 0; i < ActuallyNumFish; i++)
             {
-                Vector3 Thetas = PreDir[i];
-
-                sumSinTheta += Mathf.Sin(Mathf.Deg2Rad * Thetas.y);
+                sumSinTheta += Mathf.Sin(Mathf.Deg2Rad * PreDir[i].y);
             }
 
-            OP = 1f / (float)ActuallyNumFish * Mathf.Sqrt(sumCosTheta * sumCosTheta + sumSinTheta * sumSinTheta);
+            OP = 1f / ActuallyNumFish * Mathf.Sqrt(sumCosTheta * sumCosTheta + sumSinTheta * sumSinTheta);
             Ordertext.text = OP.ToString();
         }
     }

@@ -160,8 +160,8 @@ public class Vanila_Boid : MonoBehaviour
     private void AverageM2(int j)
     {
         AverageRotation = Vector3.zero;
-        float PosX = 0, PosZ = 0;
-        float AveX = 0, AveZ = 0;
+        float sumCos = 0, sumSin = 0;
+        float averageCos = 0, averageSin = 0;
         int numNeighbours = 0;
        
     
@@ -170,20 +170,19 @@ public class Vanila_Boid : MonoBehaviour
         {
             if (WideDistance(Radius, j,k))
             {
-                Vector3 tmp = PreDir[k];
-                PosX += Mathf.Cos(Mathf.Deg2Rad * tmp.y);
-                PosZ += Mathf.Sin(Mathf.Deg2Rad * tmp.y);
+                sumCos += Mathf.Cos(Mathf.Deg2Rad * PreDir[k].y);
+                sumSin += Mathf.Sin(Mathf.Deg2Rad * PreDir[k].y);
                 ++numNeighbours;
 
             }
         }
 
        
-            AveX = PosX / numNeighbours;
-            AveZ = PosZ / numNeighbours;
+            averageCos = sumCos / numNeighbours;
+            averageSin = sumSin / numNeighbours;
   
 
-        float rotY =  Mathf.Atan2(AveZ, AveX) * Mathf.Rad2Deg;
+        float rotY =  Mathf.Atan2(averageSin, averageCos) * Mathf.Rad2Deg;
         AverageRotation = new Vector3(0,rotY,0);
     }
 
@@ -295,24 +294,22 @@ public class Vanila_Boid : MonoBehaviour
 
     private void OrderParameter(bool state)
     {
-        float revx = 0, revz = 0;
+        float sumCos = 0, sumSin = 0;
 
         if (state)
         {
             for (int i = 0; i < ActuallyNumFish; i++)
             {
-                Vector3 tmp = PreDir[i];
-                revx = revx + Mathf.Cos(Mathf.Deg2Rad * tmp.y);
+                sumCos = sumCos + Mathf.Cos(Mathf.Deg2Rad * PreDir[i].y);
             }
             for (int i = 0; i < ActuallyNumFish; i++)
             {
-                Vector3 tmp = PreDir[i];
-                revz = revz + Mathf.Sin(Mathf.Deg2Rad * tmp.y);
+                sumSin = sumSin + Mathf.Sin(Mathf.Deg2Rad * PreDir[i].y);
             }
 
             // Length of the mean heading vector: 1 when all agree, near 0 when random. Headings of
             // 0° and 90° give 0.707.
-            OP = (1f / ActuallyNumFish) * Mathf.Sqrt(revx * revx + revz * revz);
+            OP = (1f / ActuallyNumFish) * Mathf.Sqrt(sumCos * sumCos + sumSin * sumSin);
 
         }
 
