@@ -679,9 +679,9 @@ public class PlayButton_Coroutine : MonoBehaviour
         Vector2 PlotsPosition = new Vector2(Noise / 5.5f * 330, AverageOP / 1.1f * 330);
         // Tints the Point template itself, so the instance below copies the colour. The components
         // are 0 to 255.
-        Image Color = Point.GetComponent<Image>();
-        Color.color = new UnityEngine.Color(red / 255f, Green / 255f, Blue / 255f, 0.6f);
-        Debug.Log(Color.color);
+        Image image = Point.GetComponent<Image>();
+        image.color = new Color(red / 255f, Green / 255f, Blue / 255f, 0.6f);
+        Debug.Log(image.color);
 
         GameObject KeepPoint = Instantiate(Point, PlotsPosition, Quaternion.identity);
         Plots.Add(KeepPoint);
