@@ -7,15 +7,15 @@ public static class BoidHelper
 
 	static BoidHelper()
 	{
-		directions = new Vector3[BoidHelper.numViewDirections];
+		directions = new Vector3[numViewDirections];
 
 		float goldenRatio = (1 + Mathf.Sqrt(5)) / 2;
 		// A golden-ratio azimuth step keeps successive points from lining up.
 		float angleIncrement = Mathf.PI * 2 * goldenRatio;
 
-		for (int i = 0; i < BoidHelper.numViewDirections; i++)
+		for (int i = 0; i < numViewDirections; i++)
 		{
-			float t = (float)i / BoidHelper.numViewDirections;
+			float t = (float)i / numViewDirections;
 			// acos(1 - 2t) makes z fall evenly from 1, spreading points by equal area.
 			float inclination = Mathf.Acos(1 - 2 * t);
 			float azimuth = angleIncrement * i;
@@ -23,7 +23,7 @@ public static class BoidHelper
 			float x = Mathf.Sin(inclination) * Mathf.Cos(azimuth);
 			float y = Mathf.Sin(inclination) * Mathf.Sin(azimuth);
 			float z = Mathf.Cos(inclination);
-			BoidHelper.directions[i] = new Vector3(x, y, z);
+			directions[i] = new Vector3(x, y, z);
 		}
 	}
 }
