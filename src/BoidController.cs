@@ -14,7 +14,7 @@ public class BoidController : MonoBehaviour
 
     private PlayButton ResetButton;
     private Transform rect;
-	private GameObject Target1;
+	private GameObject playController;
     private PlayButton[] CloseButton;
     private Vector3 StoreRotation;
     private Vector3 AverageRotation;
@@ -40,8 +40,8 @@ public class BoidController : MonoBehaviour
     {
         rect = GetComponent<Transform>();
         // GameObject.Find returns null if no object has this name, and the next line then throws.
-        Target1 = GameObject.Find("PlayController");
-		ResetButton = Target1.GetComponent<PlayButton>();
+        playController = GameObject.Find("PlayController");
+		ResetButton = playController.GetComponent<PlayButton>();
         StoreRotation = rect.localEulerAngles;
         // The starting heading gets the same ±Noise/2 radian jitter used each frame.
         rect.localEulerAngles = StoreRotation + new Vector3(0, Mathf.Rad2Deg * Random.Range((-ResetButton.Noise / 2f), ResetButton.Noise / 2f), 0);

@@ -5,7 +5,7 @@ public class BoidController_Coroutine : MonoBehaviour
     private PlayButton_Coroutine ResetButton;
     private Transform rect; 
 
-    private GameObject Target1; 
+    private GameObject playController; 
 
     private PlayButton_Coroutine[] CloseButton;
 
@@ -35,8 +35,8 @@ public class BoidController_Coroutine : MonoBehaviour
     private void DefaultData()
     {
         rect = GetComponent<Transform>();
-        Target1 = GameObject.Find("PlayController_Coroutine");
-        ResetButton = Target1.GetComponent<PlayButton_Coroutine>();
+        playController = GameObject.Find("PlayController_Coroutine");
+        ResetButton = playController.GetComponent<PlayButton_Coroutine>();
         StoreRotation = rect.localEulerAngles;
 
         rect.localEulerAngles = StoreRotation + new Vector3(0, Mathf.Rad2Deg * Random.Range(-ResetButton.Noise / 2, ResetButton.Noise / 2), 0);
