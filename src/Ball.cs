@@ -3,13 +3,13 @@ using UnityEngine;
 public class Ball : MonoBehaviour
 {
 
-    private static int numFish = 2;
+    private static int numBalls = 2;
 
-    public GameObject[] target1 = new GameObject[numFish];
-    private Transform[] rect = new Transform[numFish];
+    public GameObject[] target1 = new GameObject[numBalls];
+    private Transform[] rect = new Transform[numBalls];
 
-    private Vector3[] Ball01 = new Vector3[numFish];
-    private Vector3[] Ball02 = new Vector3[numFish];
+    private Vector3[] PrePos = new Vector3[numBalls];
+    private Vector3[] NextPos = new Vector3[numBalls];
 
 
     private float Speed = 10;
@@ -17,24 +17,24 @@ public class Ball : MonoBehaviour
     void Start()
     {
 
-        for (int i = 0; i < numFish; i++)
+        for (int i = 0; i < numBalls; i++)
         {
             rect[i] = target1[i].GetComponent<Transform>();
-            Ball01[i] = rect[i].position;
+            PrePos[i] = rect[i].position;
         }
 
         // Starts the balls 10 apart in z.
-        Ball01[0].z += 10;
-        Ball01[1].z += 0;
+        PrePos[0].z += 10;
+        PrePos[1].z += 0;
     }
 
     private void Update()
     {
         Real();
 
-        for (int i = 0; i < numFish; i++)
+        for (int i = 0; i < numBalls; i++)
         {
-            rect[i].position = Ball01[i];
+            rect[i].position = PrePos[i];
         }
     }
 
@@ -46,11 +46,11 @@ public class Ball : MonoBehaviour
         // their z gap, e.g. 10 / 10 = 1 unit.
         for (int j = 0; j < 5; j++)
         {
-            Ball02[0] = Ball01[0] + transform.forward * Speed / Mathf.Abs(Ball01[1].z - Ball01[0].z);
-            Ball02[1] = Ball01[1] - transform.forward * Speed / Mathf.Abs(Ball01[1].z - Ball01[0].z);
+            NextPos[0] = PrePos[0] + transform.forward * Speed / Mathf.Abs(PrePos[1].z - PrePos[0].z);
+            NextPos[1] = PrePos[1] - transform.forward * Speed / Mathf.Abs(PrePos[1].z - PrePos[0].z);
 
-            Ball01[0] = Ball02[0];
-            Ball01[1] = Ball02[1];
+            PrePos[0] = NextPos[0];
+            PrePos[1] = NextPos[1];
         }
     }
 }
