@@ -93,13 +93,13 @@ public class Vanila_Boid : MonoBehaviour
 
         for (int i = 0; i < ActuallyNumFish; i++)
         {
-            Vector3 var = new Vector3(Random.Range(-tankSize, tankSize), 0, Random.Range(-tankSize, tankSize));
+            Vector3 pos = new Vector3(Random.Range(-tankSize, tankSize), 0, Random.Range(-tankSize, tankSize));
             allFish[i] = Instantiate(fishPrefab, Vector3.zero, Quaternion.Euler(0, Random.Range(-180, 180), 0));
             allFish[i].transform.SetParent(tf);
             // Needs a prefab with at least two children. Child 1 scales with the field, giving (9,
             // 6, 1) at tankSize 500.
             allFish[i].transform.GetChild(1).gameObject.transform.localScale = new Vector3(9 * (tankSize / 500f), 6 * (tankSize / 500f), 1);
-            allFish[i].transform.position = tf.transform.position + var;
+            allFish[i].transform.position = tf.transform.position + pos;
         }
     }
 
